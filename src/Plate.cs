@@ -14,6 +14,7 @@ public class Plate : Weapon
 	
 	void Update ()
 	{
+		base.Update();
 	}
 	
 	protected override void OnCollision(Collision2D collision)

@@ -200,6 +200,14 @@ public class JobTests
 	}
 
 	[Fact]
+	public void PlateBreaksOnceThenThuds()
+	{
+		Assert.Equal("Playing break-plate at 0.2", Play("hit Plate Ground 9", "hit Plate Ground 9").Trim());
+		Assert.Equal("plateBroken", Get<SpriteRenderer>("Plate").sprite.name);
+		Assert.Contains("Playing thud-plate at 0.1", Play("step 20", "hit Plate Ground 9"));
+	}
+
+	[Fact]
 	public void HealthBarDrawsHealthAndSoundsDamage()
 	{
 		HealthBar bar = Get<HealthBar>("Player");
