@@ -134,6 +134,8 @@ public static class Host
 		hand.AddComponent<HandCollision>().player = script;
 
 		GameObject cam = Make("Main Camera", null, 0, 0, 0);
+		// A 2D scene's camera stands back from the sprites, at z -10.
+		cam.transform.position = new Vector3(0, 0, -10);
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>();
 		CameraScript follow = cam.AddComponent<CameraScript>();

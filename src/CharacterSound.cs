@@ -26,7 +26,7 @@ public class CharacterSound : MonoBehaviour {
 	
 	public void PlayHurtSound()
 	{
-		if (HurtSounds != null)
+		if (HurtSounds != null && HurtSounds.Length > 0)
 		{
 			System.Random rand = new System.Random();
 			// Next's upper bound is exclusive, so the index stays within 0..Length-1.

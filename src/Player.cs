@@ -160,6 +160,8 @@ public class Player : MonoBehaviour
 			{
 				Vector3 mouse = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 				Vector3 direction = mouse - _handBody.transform.position;
+				// Only x and y count: the cursor's world point lies at the camera's depth.
+				direction.z = 0;
 				// Pulls the hand with a constant force of 500 toward the cursor, whatever the
 				// distance.
 				direction = direction.normalized * 500;

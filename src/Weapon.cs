@@ -165,12 +165,8 @@ public class Weapon : MonoBehaviour
 			}
 		}
 		
-		// Within 0.25 s of the last impact sound, further impacts stay silent.
-		if (_soundTime > 0)
-		{
-			_soundTime -= Time.deltaTime;
-		}
-		else
+		// Within 0.25 s of the last impact sound, further impacts stay silent; Update counts it down.
+		if (_soundTime <= 0)
 		{
 			if (SkipCollisionSoundThisFrame == false)
 			{
