@@ -23,11 +23,11 @@ public class HealthBar : MonoBehaviour {
 	{
 	    //draw the background:
 	    GUI.BeginGroup (new Rect (pos.x, pos.y, size.x, size.y));
-	    GUI.Box (new Rect (0,0, size.x, size.y), healthBarEmpty as Texture);
+	    GUI.Box (new Rect (0,0, size.x, size.y), healthBarEmpty);
 		
 		//draw the filled-in part:
 	    GUI.BeginGroup (new Rect (0, 0, size.x * barDisplay, size.y));
-	    GUI.Box (new Rect (0,0, size.x, size.y), healthBarFull as Texture);
+	    GUI.Box (new Rect (0,0, size.x, size.y), healthBarFull);
 		
 		
 		

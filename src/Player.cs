@@ -26,7 +26,7 @@ public class Player : MonoBehaviour
 			// radius.
 			Vector3 raycastPosition = _feet.transform.position + _feet.transform.up * (-_feet.transform.localScale.y /2f);
 			// Only the Platform and Object layers count as ground.
-			return (bool)Physics2D.OverlapCircle(raycastPosition, 0.2f, (1 << Constants.Layers.Platform) | (1 << Constants.Layers.Object));
+			return Physics2D.OverlapCircle(raycastPosition, 0.2f, (1 << Constants.Layers.Platform) | (1 << Constants.Layers.Object));
 		}
 	}
 	
@@ -190,7 +190,7 @@ public class Player : MonoBehaviour
 		if (CurrentWeapon != null)
 		{
 			// The throw takes the hand's velocity, with x boosted 1.5 times.
-			CurrentWeapon.Drop(true, new Vector3((_handBody.velocity.x * 1.5f), _handBody.velocity.y, 0));
+			CurrentWeapon.Drop(true, new Vector3(_handBody.velocity.x * 1.5f, _handBody.velocity.y, 0));
 			CurrentWeapon = null;
 		}
 	}
