@@ -252,8 +252,7 @@ public class Weapon : MonoBehaviour
     	_hingeJoint.connectedAnchor = new Vector2(0, -0.5f);
     	_hingeJoint.connectedBody = body;
     	_hingeJoint.useLimits = true;
-    	JointAngleLimits2D limits;
-    	limits = new JointAngleLimits2D();
+    	JointAngleLimits2D limits = new JointAngleLimits2D();
     	limits.min = 0;
     	limits.max = 0;
     	_hingeJoint.limits = limits;
